@@ -1,0 +1,4 @@
+public enum GuardState
+{
+	PATROL, PURSUE, IDLE, ALERTED, CAUGHTPLAYER
+}

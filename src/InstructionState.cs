@@ -1,0 +1,4 @@
+public enum InstructionState
+{
+	COMMANDS, ENEMIES, GOAL
+}

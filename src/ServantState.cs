@@ -1,0 +1,4 @@
+public enum ServantState
+{
+	NAV, IDLE, DETECT, INFECTED
+}

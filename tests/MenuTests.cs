@@ -1,0 +1,91 @@
+using UnityEngine;
+using Xunit;
+
+public class MenuTests : Play
+{
+	[Fact]
+	public void TitleDropsTheWallAndTeleportsToTheInstructions()
+	{
+		Engine.Load(0);
+		GameObject wall = Find("TrickWall"), title = Find("Title");
+		Run("walk RoomTrigger", "wait 0.5");
+		Assert.False(wall.activeSelf);
+		Assert.Equal(1, Said("sound lightsOn"));
+		Assert.True(title.transform.position.z < 25);
+		Run("walk TeleportTrigger", "wait 0.1");
+		Assert.True(Find("BlackoutCamera").activeInHierarchy);
+		Assert.False(Find("Main Camera").activeInHierarchy);
+		Assert.Equal(1, Said("sound teleport"));
+		Run("wait 2.8");
+		Assert.Equal(0, Said("level 1"));
+		Run("wait 0.2");
+		Assert.Equal(1, Said("level 1"));
+	}
+
+	[Fact]
+	public void EscapeTogglesFullScreenOnceAFrameInEveryLevel()
+	{
+		for (int level = 0; level < 4; level++)
+		{
+			Engine.Load(level);
+			Run(level == 2 ? "wait 8.1" : "wait 0.1");
+			bool before = Screen.fullScreen;
+			Run("press Escape");
+			Assert.NotEqual(before, Screen.fullScreen);
+		}
+	}
+
+	[Fact]
+	public void InstructionPagesRevealLineByLineAndSpaceStartsTheGameFromTheLastPage()
+	{
+		Engine.Load(1);
+		Run("wait 0.1", "press Space");
+		Assert.True(Find("Instructions01Line01").renderer.enabled);
+		Assert.False(Find("Instructions01Line02").renderer.enabled);
+		Run("wait 0.4", "press Space");
+		Assert.Equal(4, Said("sound tick"));
+		Assert.False(Find("Instructions01Line01").renderer.enabled);
+		Run("wait 0.4", "press Space", "wait 0.4");
+		Assert.True(Find("Instructions03Line03").renderer.enabled);
+		Assert.Equal("Press Space To Play", Find("PressSpaceToContinue").GetComponent<TextMesh>().text);
+		Run("press Space", "wait 0.1");
+		Assert.True(Find("blackoutCamera").GetComponent<Camera>().enabled);
+		Assert.Equal(1, Said("sound gameStart"));
+		Run("wait 2.1");
+		Assert.Equal(0, Said("level 2"));
+		Run("wait 0.1");
+		Assert.Equal(1, Said("level 2"));
+	}
+
+	[Fact]
+	public void ReturnSkipsTheInstructionsFromTheFirstPage()
+	{
+		Engine.Load(1);
+		Run("press Return", "wait 2.3");
+		Assert.Equal(1, Said("level 2"));
+	}
+
+	[Fact]
+	public void DeathScreenWooshesOnceStartsItsAnimatorAfterThreeSecondsAndSpaceGoesToTheTitle()
+	{
+		Engine.Load(3);
+		Run("wait 2.9");
+		Assert.False(Find("DeathScreen").GetComponent<Animator>().enabled);
+		Run("wait 0.2");
+		Assert.True(Find("DeathScreen").GetComponent<Animator>().enabled);
+		Assert.Equal(1, Said("sound woosh"));
+		Run("press Space");
+		Assert.Equal(1, Said("level 0"));
+	}
+
+	[Fact]
+	public void AClickLoadsTheTitleFromTheDeathScreenOnly()
+	{
+		Engine.Load(0);
+		Run("click Title", "wait 0.1");
+		Assert.Equal(1, Said("level 0"));
+		Engine.Load(3);
+		Run("click DeathScreen", "wait 0.02");
+		Assert.Equal(2, Said("level 0"));
+	}
+}
