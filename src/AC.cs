@@ -69,8 +69,7 @@ public class AC : MonoBehaviour {
 
 				masterLighting.GetComponent<Light>().color = Color.Lerp(masterLighting.GetComponent<Light>().color, Color.red, Time.deltaTime * 5.0f);
 
-				// timer02 is never reset, so once past 0.2s the indices advance by one every
-				// frame, not every 0.2s.
+				// The indices advance by one every 0.2s.
 				timer02 += Time.deltaTime;
 
 				if(timer02 >= timerThresh02 && iteration < floorSize)
@@ -81,6 +80,11 @@ public class AC : MonoBehaviour {
 				if(timer02 >= timerThresh02 && screenIteration < screenSize)
 				{
 					screenIteration += 1;
+				}
+
+				if(timer02 >= timerThresh02)
+				{
+					timer02 = 0;
 				}
 
 				// Index is clamped to floorSize, so the last tile is repainted every frame after

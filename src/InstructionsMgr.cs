@@ -71,9 +71,8 @@ public class InstructionsMgr : MonoBehaviour {
 
 				textTimer = 0f;
 
-				// Set when iterator equals the last index, one line before the final line is
-				// shown.
-				if(iterator == instCount01)
+				// Set once the last line is shown.
+				if(iterator > instCount01)
 				{
 					done = true;
 				}
@@ -112,7 +111,7 @@ public class InstructionsMgr : MonoBehaviour {
 				
 				textTimer = 0f;
 				
-				if(iterator == instCount02)
+				if(iterator > instCount02)
 				{
 					done = true;
 				}
@@ -153,7 +152,7 @@ public class InstructionsMgr : MonoBehaviour {
 				
 				textTimer = 0f;
 				
-				if(iterator == instCount03)
+				if(iterator > instCount03)
 				{
 					done = true;
 					finished = true;

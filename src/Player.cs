@@ -161,9 +161,8 @@ public class Player : MonoBehaviour {
 				iterator++;
 			}
 		}
-		// Finished fires when the last index is reached, one entry before the final text is
-		// revealed.
-		if(iterator >= (winningText.Length - 1))
+		// Finished once the last text is revealed.
+		if(iterator >= winningText.Length)
 			{winFXfinished = true;}
 		
 		if(winFXfinished)
@@ -460,15 +459,14 @@ public class Player : MonoBehaviour {
 			// seconds count as one minute.
 			masterGameTime += Time.deltaTime * masterTimeMultiplier;
 			
-			// Fractional seconds are discarded on rollover rather than carried, so the shown time
-			// drifts slightly below masterGameTime.
+			// The fraction past each whole second is carried over.
 			secondsCounter+= Time.deltaTime * masterTimeMultiplier;
 			
 			//counts up seconds
 			if(secondsCounter >= 1)
 			{
 				formatedTime[1]++;
-				secondsCounter = 0;
+				secondsCounter -= 1;
 			}
 			
 			//seconds

@@ -66,6 +66,7 @@ public class EnemyTests : Play
 		Run("wait 0.2");
 		Assert.Equal(PlayerState.PLAY, player.playerState);
 		Run("walk CAM_LOOK_AT04", "wait 0.1");
+		Assert.NotEqual(GuardState.PURSUE, guard.GetComponent<Guard>().guardState);
 		Assert.Equal(0, guard.GetComponent<Guard>().patrolIndex);
 		Assert.Equal(0, Vector3.Distance(Find("Guard01Point01").transform.position, guard.GetComponent<NavMeshAgent>().destination));
 	}

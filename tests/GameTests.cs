@@ -57,7 +57,7 @@ public class GameTests : Play
 	{
 		StartGame();
 		Run("wait 20.4");
-		Assert.StartsWith("Time: 1'0\"", Find("TimeHud").GetComponent<TextMesh>().text);
+		Assert.StartsWith("Time: 1'1\"", Find("TimeHud").GetComponent<TextMesh>().text);
 		Assert.Equal("Time Multiplier: 3.0x", Find("TimeMultiplierHud").GetComponent<TextMesh>().text);
 	}
 
@@ -90,9 +90,11 @@ public class GameTests : Play
 		Run("wait 2.5");
 		Assert.Equal(Color.red, Find("KernelFlare").GetComponent<ParticleSystem>().startColor);
 		Assert.Equal(Color.red, Find("BinaryParticles01").GetComponent<ParticleSystem>().startColor);
-		Assert.All(GameObject.FindGameObjectsWithTag("floor"), tile => Assert.Equal("floorTileRed", tile.renderer.material.name));
+		Assert.Equal("floorTileRed", Find("FloorTile02").renderer.material.name);
+		Assert.Equal("floorTile", Find("FloorTile06").renderer.material.name);
 		Assert.True(Find("MasterLight").GetComponent<Light>().color.g < 0.9f);
 		Run("wait 2.6");
+		Assert.All(GameObject.FindGameObjectsWithTag("floor"), tile => Assert.Equal("floorTileRed", tile.renderer.material.name));
 		Assert.Equal(PlayerState.CUTSCENE02, player.playerState);
 		Assert.False(Find("Firewall").GetComponent<BoxCollider>().enabled);
 		Assert.False(Find("FirewallParticles").GetComponent<ParticleSystem>().enableEmission || Find("FirewallEmitter").GetComponent<ParticleEmitter>().emit);
@@ -134,7 +136,9 @@ public class GameTests : Play
 		Assert.Equal("RANK: A", Find("RankWin").GetComponent<TextMesh>().text);
 		Assert.StartsWith("Time: 0'", Find("InfectionTimeWin").GetComponent<TextMesh>().text);
 		Assert.True(Find("WinningParticles").activeSelf);
-		Run("wait 1.6");
+		Run("wait 1.1");
+		Assert.False(Find("WinText03").renderer.enabled || Find("PressSpaceToPlayAgain").renderer.enabled);
+		Run("wait 0.5");
 		Assert.True(new[] { "WinText01", "WinText02", "WinText03", "PressSpaceToPlayAgain" }.All(text => Find(text).renderer.enabled));
 		Assert.Equal(3, Said("sound winText"));
 		Run("press Space");

@@ -39,12 +39,17 @@ public class MenuTests : Play
 	public void InstructionPagesRevealLineByLineAndSpaceStartsTheGameFromTheLastPage()
 	{
 		Engine.Load(1);
-		Run("wait 0.1", "press Space");
-		Assert.True(Find("Instructions01Line01").renderer.enabled);
-		Assert.False(Find("Instructions01Line02").renderer.enabled);
-		Run("wait 0.4", "press Space");
+		GameObject third = Find("Instructions01Line03"), prompt = Find("PressSpaceToContinue");
+		for (int frame = 0; frame < 50 && !third.renderer.enabled; frame++)
+			Run("wait 0.02");
+		Assert.False(Find("Instructions01Line04").renderer.enabled);
+		Run("press Space");
+		Assert.True(third.renderer.enabled && !prompt.renderer.enabled);
+		Run("wait 0.1");
+		Assert.True(prompt.renderer.enabled);
 		Assert.Equal(4, Said("sound tick"));
-		Assert.False(Find("Instructions01Line01").renderer.enabled);
+		Run("press Space");
+		Assert.False(third.renderer.enabled);
 		Run("wait 0.4", "press Space", "wait 0.4");
 		Assert.True(Find("Instructions03Line03").renderer.enabled);
 		Assert.Equal("Press Space To Play", Find("PressSpaceToContinue").GetComponent<TextMesh>().text);
