@@ -201,7 +201,7 @@ public static class Levels
 		Make("Terminal03", -15, -25, "terminal");
 		Make("Terminal04", 10, -40, "terminal");
 		GameObject ragdoll = Engine.Prefab("RagServant");
-		ragdoll.AddComponent<Rigidbody>().mass = 50;
+		ragdoll.AddComponent<Rigidbody>();
 		Servant("Servant01", 10, -20, ragdoll);
 		Servant("Servant02", -10, -25, ragdoll);
 		Make("WatcherEye", 10, 10).AddComponent<Test_Look_At_Player>();

@@ -23,7 +23,7 @@ public class GameTests : Play
 		Run("wait 2.9");
 		Assert.True(Facing(body, Find("CAM_LOOK_AT04")) < 2);
 		Assert.Equal(PlayerState.PLAY, player.playerState);
-		Assert.True(Find("GoText").activeSelf);
+		Assert.True(Find("GoText").activeInHierarchy);
 		Assert.True(body.GetComponent<CharacterMotor>().enabled && Find("Main Camera").GetComponent<MouseLook>().enabled);
 		Run("wait 5.1");
 		Assert.Null(Find("GoText"));
@@ -135,7 +135,7 @@ public class GameTests : Play
 		Run("wait 4");
 		Assert.Equal("RANK: A", Find("RankWin").GetComponent<TextMesh>().text);
 		Assert.StartsWith("Time: 0'", Find("InfectionTimeWin").GetComponent<TextMesh>().text);
-		Assert.True(Find("WinningParticles").activeSelf);
+		Assert.True(Find("WinningParticles").activeInHierarchy);
 		Run("wait 1.1");
 		Assert.False(Find("WinText03").renderer.enabled || Find("PressSpaceToPlayAgain").renderer.enabled);
 		Run("wait 0.5");

@@ -7,9 +7,9 @@ public class MenuTests : Play
 	public void TitleDropsTheWallAndTeleportsToTheInstructions()
 	{
 		Engine.Load(0);
-		GameObject wall = Find("TrickWall"), title = Find("Title");
-		Run("walk RoomTrigger", "wait 0.5");
-		Assert.False(wall.activeSelf);
+		GameObject title = Find("Title");
+		Run("walk RoomTrigger", "wait 0.5", "show TrickWall");
+		Assert.Equal(1, Said("TrickWall (Untagged, inactive)"));
 		Assert.Equal(1, Said("sound lightsOn"));
 		Assert.True(title.transform.position.z < 25);
 		Run("walk TeleportTrigger", "wait 0.1");
@@ -81,6 +81,18 @@ public class MenuTests : Play
 		Assert.Equal(1, Said("sound woosh"));
 		Run("press Space");
 		Assert.Equal(1, Said("level 0"));
+	}
+
+	[Fact]
+	public void UnknownCommandsAndNamesPrintAnErrorAndTheRunGoesOn()
+	{
+		Engine.Load(0);
+		Run("jump", "walk Nowhere", "wait soon", "press Q", "walk RoomTrigger", "wait 0.1");
+		Assert.Equal(1, Said("error: unknown command jump"));
+		Assert.Equal(1, Said("error: no object named Nowhere"));
+		Assert.Equal(1, Said("error: wait cannot take soon"));
+		Assert.Equal(1, Said("error: press cannot take Q"));
+		Assert.Equal(1, Said("sound lightsOn"));
 	}
 
 	[Fact]
