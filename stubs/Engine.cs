@@ -13,7 +13,7 @@ namespace UnityEngine
 		internal static int? levelToLoad;
 		static readonly Dictionary<int, Action> builders = new Dictionary<int, Action>();
 		static readonly List<GameObject> doomed = new List<GameObject>();
-		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		static HashSet<Tuple<Collider, Collider>> touching = new HashSet<Tuple<Collider, Collider>>();
 
 		// Every object of the loaded level, active or not.
@@ -130,7 +130,7 @@ namespace UnityEngine
 		// Finds a script's method by name, public or private, as Unity does.
 		internal static void Call(MonoBehaviour script, string name, object value = null)
 		{
-			string key = script.GetType().FullName + "." + name;
+			(Type, string) key = (script.GetType(), name);
 			MethodInfo method;
 			if (!methods.TryGetValue(key, out method))
 				methods[key] = method = script.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);

@@ -85,8 +85,11 @@ namespace UnityEngine
 		// The object itself, then its active children, depth first.
 		public T GetComponentInChildren<T>() where T : Component
 		{
-			T[] found = GetComponentsInChildren<T>();
-			return found.Length > 0 ? found[0] : null;
+			T found = GetComponent<T>();
+			foreach (Transform child in transform.children)
+				if (found == null && child.gameObject.activeInHierarchy)
+					found = child.gameObject.GetComponentInChildren<T>();
+			return found;
 		}
 
 		public T[] GetComponentsInChildren<T>() where T : Component
@@ -100,10 +103,10 @@ namespace UnityEngine
 
 		public T GetComponentInParent<T>() where T : Component
 		{
-			for (Transform at = transform; at != null; at = at.parent)
-				if (at.gameObject.GetComponent<T>() != null)
-					return at.gameObject.GetComponent<T>();
-			return null;
+			T found = GetComponent<T>();
+			for (Transform at = transform.parent; found == null && at != null; at = at.parent)
+				found = at.gameObject.GetComponent<T>();
+			return found;
 		}
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
