@@ -77,6 +77,10 @@ public class Player : MonoBehaviour {
 	private string rank = string.Empty;
 	
 	public bool toggleFW = true; 
+	
+	// E is read in Update and held for the next physics step, where the trigger callbacks run.
+	private bool infectKeyPressed;
+	private bool infectKeyDown;
 
 	// Use this for initialization
 	void Start () {
@@ -93,6 +97,10 @@ public class Player : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
+		
+		if (Input.GetKeyDown(KeyCode.E)) {
+			infectKeyPressed = true;
+		}
 		
 		if (Input.GetKeyDown(KeyCode.Escape)) {
 			Screen.fullScreen = !Screen.fullScreen;
@@ -494,6 +502,11 @@ public class Player : MonoBehaviour {
 	}
 	
 	
+	void FixedUpdate () {
+		infectKeyDown = infectKeyPressed;
+		infectKeyPressed = false;
+	}
+	
 	//them trigger logic
 	void OnTriggerEnter(Collider other) {
 		    if(other.gameObject.tag == "infectionTrigger") {
@@ -512,7 +525,7 @@ public class Player : MonoBehaviour {
 		if(other.gameObject.tag == "infectionTrigger") {
 			
 			// Terminals can only be infected while visible, not cloaked.
-			if(Input.GetKeyDown(KeyCode.E)) 
+			if(infectKeyDown) 
 			{
 				if(!trojanMode)
 				{
@@ -525,7 +538,7 @@ public class Player : MonoBehaviour {
 		if(other.gameObject.tag == "goal" && lookingAtGoal) {
 			if(!infectedKernal) {
 			
-				if(Input.GetKeyDown(KeyCode.E))
+				if(infectKeyDown)
 				{
 					if(!trojanMode)
 					{

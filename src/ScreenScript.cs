@@ -15,9 +15,9 @@ public class ScreenScript : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		// Reseeds the shared Unity random generator from the clock; every instance calling this
-		// reseeds it for all scripts.
-		Random.seed = (int)System.DateTime.UtcNow.ToBinary();
+		// Reseeds the shared Unity random generator from the clock and this instance's id, so screens
+		// started together differ; every instance calling this reseeds it for all scripts.
+		Random.seed = (int)System.DateTime.UtcNow.ToBinary() + GetInstanceID();
 		changeTime = Random.Range(.2f, 3f);
 		gameObject.renderer.material = screenMaterial[0];
 	}

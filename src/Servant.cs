@@ -42,7 +42,7 @@ public class Servant : MonoBehaviour {
 		playerReference = GameObject.FindGameObjectWithTag("Player");
 		guards = GameObject.FindGameObjectsWithTag("guard");
 		navPoints = GameObject.FindGameObjectsWithTag("terminal");
-		Random.seed = (int)System.DateTime.UtcNow.ToBinary();
+		Random.seed = (int)System.DateTime.UtcNow.ToBinary() + GetInstanceID();
 		navMeshAgent = gameObject.GetComponent<NavMeshAgent>();
 		// navPoints must not be empty; Random.Range with int bounds excludes the upper value, so
 		// the index is always valid.

@@ -15,6 +15,7 @@ namespace UnityEngine
 		static readonly List<GameObject> doomed = new List<GameObject>();
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		static HashSet<Tuple<Collider, Collider>> touching = new HashSet<Tuple<Collider, Collider>>();
+		static float physicsTime;
 
 		// Every object of the loaded level, active or not.
 		public static IEnumerable<GameObject> Objects { get { return scene; } }
@@ -43,17 +44,20 @@ namespace UnityEngine
 			return prefab;
 		}
 
-		// Runs one frame of the given length with the given keys pressed in it.
+		// Runs one frame of the given length with the given keys pressed in it: the physics steps that
+		// its time completes, then Update.
 		public static void Frame(float deltaTime, params KeyCode[] keys)
 		{
 			Time.deltaTime = deltaTime;
 			Input.pressed = new HashSet<KeyCode>(keys);
 			StartNew();
-			Triggers();
+			for (physicsTime += deltaTime; physicsTime >= Time.fixedDeltaTime; physicsTime -= Time.fixedDeltaTime)
+			{
+				Send("FixedUpdate");
+				Triggers();
+			}
 			StartNew();
-			foreach (MonoBehaviour script in Live<MonoBehaviour>())
-				if (script.enabled && script.gameObject.activeInHierarchy)
-					Call(script, "Update");
+			Send("Update");
 			foreach (NavMeshAgent agent in Live<NavMeshAgent>())
 				agent.Move(deltaTime);
 			foreach (Rigidbody body in Live<Rigidbody>())
@@ -91,6 +95,13 @@ namespace UnityEngine
 				gone.transform.parent.children.Remove(gone.transform);
 			foreach (Transform child in gone.transform.children.ToArray())
 				Remove(child.gameObject);
+		}
+
+		static void Send(string message)
+		{
+			foreach (MonoBehaviour script in Live<MonoBehaviour>())
+				if (script.enabled && script.gameObject.activeInHierarchy)
+					Call(script, message);
 		}
 
 		static void StartNew()

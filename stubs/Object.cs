@@ -6,7 +6,15 @@ namespace UnityEngine
 {
 	public class Object
 	{
+		static int lastId;
+		readonly int id = ++lastId;
+
 		public string name { get; set; }
+
+		public int GetInstanceID()
+		{
+			return id;
+		}
 
 		public static void Destroy(Object obj)
 		{

@@ -8,6 +8,9 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get; internal set; }
+
+		// The physics step: FixedUpdate and the trigger messages run once for each such time.
+		public static float fixedDeltaTime { get; set; } = 0.02f;
 	}
 
 	public enum KeyCode

@@ -72,6 +72,7 @@ public class GameTests : Play
 		Assert.Equal("hudInfect", Find("HUDOverlay").renderer.material.name);
 		Run("press Space", "press E", "press Space", "wait 0.1");
 		Assert.Same(servant, Find("Servant01"));
+		Time.fixedDeltaTime = 0.04f;
 		Run("press E", "wait 0.1");
 		Assert.Null(Find("Servant01"));
 		GameObject ragdoll = Find("RagServant");
@@ -85,7 +86,7 @@ public class GameTests : Play
 		Player player = StartGame();
 		Run("walk Goal", "look CAM_LOOK_AT04", "wait 0.1", "press E");
 		Assert.Equal(PlayerState.PLAY, player.playerState);
-		Run("look Kernel", "wait 0.1", "press E");
+		Run("look Kernel", "wait 0.1", "press E", "wait 0.02");
 		Assert.Equal(PlayerState.CUTSCENE01, player.playerState);
 		Run("wait 2.5");
 		Assert.Equal(Color.red, Find("KernelFlare").GetComponent<ParticleSystem>().startColor);

@@ -16,6 +16,7 @@ public abstract class Play
 	{
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Console.SetOut(output);
+		Time.fixedDeltaTime = 0.02f;
 		Levels.Register();
 	}
 
