@@ -84,7 +84,7 @@ public class GameTests : Play
 	public void InfectingTheKernelTurnsTheWorldRedDropsTheFirewallAndReturns()
 	{
 		Player player = StartGame();
-		Run("walk Goal", "look CAM_LOOK_AT04", "wait 0.1", "press E");
+		Run("walk Goal", "look CAM_LOOK_AT04", "wait 0.1", "press E", "wait 0.02");
 		Assert.Equal(PlayerState.PLAY, player.playerState);
 		Run("look Kernel", "wait 0.1", "press E", "wait 0.02");
 		Assert.Equal(PlayerState.CUTSCENE01, player.playerState);
