@@ -263,14 +263,14 @@ public class Player : MonoBehaviour {
 				AudioQue(3);
 			}
 			
-			// Setting changeWorld every frame of this state is harmless because it only ever
-			// assigns true.
 			GameObject.FindGameObjectWithTag("kernalFlare").GetComponent<ParticleSystem>().startColor = Color.red;
 			
 			if(CeniCamera(GameObject.Find ("CAM_GOTO01"), GameObject.Find ("CAM_LOOK_AT01"), 5f)){
 				playerState = PlayerState.CUTSCENE02; 
 				
 			}
+			// Setting changeWorld every frame of this state is harmless because it only ever
+			// assigns true.
 			GameObject.FindGameObjectWithTag ("AC").GetComponent<AC>().changeWorld = true;
 	
 			break;
