@@ -46,8 +46,8 @@ public class ScreenScript : MonoBehaviour {
 					changeTime = Random.Range(.2f, 3f);
 					break;
 					
-					// Reached only if imageSelection is set to 2 in the editor, and it then stays
-					// on that material.
+					// Reached once AC sets imageSelection to 2 as the world changes, and it then
+					// stays on that material.
 					case 2:
 					
 					gameObject.renderer.material = screenMaterial[2];
