@@ -43,7 +43,7 @@ public class Guard : MonoBehaviour
 
 		// Seeds the shared Random from UTC time; every guard reseeds the global generator on
 		// Start.
-		Random.seed = ((int)System.DateTime.UtcNow.ToBinary());
+		Random.seed = (int)System.DateTime.UtcNow.ToBinary();
 	}
 
 	void Update()
